@@ -66,6 +66,10 @@ namespace EagleZip.Tests
             return shown;
         }
 
+        /// <summary>Clicks Zip作成 and answers the boxes it shows.</summary>
+        public static List<(string Caption, string Text)> CreateZip(this Form1 form, params DialogResult[] answers) =>
+            Answer(() => form.Get<Button>("btnCreateZip").PerformClick(), answers);
+
         static void Pump()
         {
             Application.DoEvents();
