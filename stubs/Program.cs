@@ -37,19 +37,14 @@ namespace EagleStub
             switch (path)
             {
                 case "/api/folder/list":
-                    return ReadJson(Path.Combine(library, "metadata.json"))["folders"]?.DeepClone() ?? new JsonArray();
+                    return ReadJson(Path.Combine(library, "metadata.json"))["folders"].DeepClone();
                 case "/api/library/info":
                     return new JsonObject { ["library"] = new JsonObject { ["path"] = library } };
                 case "/api/item/list":
-                    string images = Path.Combine(library, "images");
-                    var items = Directory.Exists(images)
-                        ? Directory.GetDirectories(images, "*.info")
-                            .Select(dir => Path.Combine(dir, "metadata.json"))
-                            .Where(File.Exists)
-                            .Select(ReadJson)
-                            .Where(item => item["folders"] is JsonArray folders && folders.Any(f => (string)f == folderId))
-                        : Enumerable.Empty<JsonNode>();
-                    return new JsonArray(items.ToArray());
+                    return new JsonArray(Directory.GetDirectories(Path.Combine(library, "images"), "*.info")
+                        .Select(dir => ReadJson(Path.Combine(dir, "metadata.json")))
+                        .Where(item => item["folders"] is JsonArray folders && folders.Any(f => (string)f == folderId))
+                        .ToArray());
                 default:
                     return null;
             }
