@@ -220,8 +220,7 @@ namespace EagleZip
                         return;
                     }
 
-                    // 上書きを実行する前に既存ファイルを削除
-                    File.Delete(outputZip);
+                    // 既存ファイルはZIPを書き込む時点で上書きする（後の確認でキャンセルしても残る）
                 }
 
                 // The continuation resumes on the UI thread, so the static methods below can show
@@ -250,8 +249,6 @@ namespace EagleZip
             // 仮想フォルダ内の画像一覧を取得
             List<string> imagePaths = await GetImagePathsFromFolder(folderId);
             Console.WriteLine($"取得した画像数: {imagePaths.Count}");
-            // GetImagePathsFromFolder logs and swallows HTTP and JSON errors and returns an empty
-            // list. An API failure there therefore also ends here.
             if (imagePaths.Count == 0)
             {
                 MessageBox.Show("画像がありません。", "完了", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -490,14 +487,16 @@ namespace EagleZip
             }
             catch (HttpRequestException httpEx)
             {
-                // Swallowed: the caller receives whatever list has been built, here always empty,
-                // because both exceptions arise before the loop.
+                // Rethrown like GetFolderIdByName, so the button handler shows the error instead
+                // of "no images".
                 Console.WriteLine($"API通信エラー: {httpEx.Message}");
                 Console.WriteLine("Eagleが起動していることを確認してください。");
+                throw new Exception($"画像一覧取得でAPI通信エラー: {httpEx.Message}");
             }
             catch (JsonException jsonEx)
             {
                 Console.WriteLine($"JSON解析エラー: {jsonEx.Message}");
+                throw new Exception($"画像一覧のJSON解析エラー: {jsonEx.Message}");
             }
 
             return imagePaths;
@@ -594,8 +593,11 @@ namespace EagleZip
                 }
 
                 // Entries are flat: only the file name is kept and the .info folder is dropped.
-                using (ZipArchive archive = ZipFile.Open(outputZipPath, ZipArchiveMode.Create))
+                // File.Create replaces an existing archive only here, once every prompt has passed.
+                using (ZipArchive archive = new ZipArchive(File.Create(outputZipPath), ZipArchiveMode.Create))
                 {
+                    // Entry names already used, compared as Windows compares file names.
+                    HashSet<string> entryNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                     foreach (string imagePath in imagePaths)
                     {
                         if (File.Exists(imagePath))
@@ -608,14 +610,19 @@ namespace EagleZip
                                 try
                                 {
                                     // 新しい拡張子での名前を作成
-                                    entryName = System.IO.Path.ChangeExtension(entryName, ".webp");
+                                    entryName = UniqueEntryName(entryNames, System.IO.Path.ChangeExtension(entryName, ".webp"));
 
-                                    // The entry stream is disposed before the next CreateEntry,
-                                    // since in Create mode only one entry may be open for writing
-                                    // at a time.
-                                    using (Stream entryStream = archive.CreateEntry(entryName).Open())
+                                    // Converted into memory first, so a failed conversion leaves
+                                    // no empty or partial entry. The entry stream is disposed
+                                    // before the next CreateEntry, since in Create mode only one
+                                    // entry may be open for writing at a time.
+                                    using (MemoryStream webpStream = new MemoryStream())
                                     {
-                                        ConvertImageToWebp(imagePath, entryStream);
+                                        ConvertImageToWebp(imagePath, webpStream);
+                                        using (Stream entryStream = archive.CreateEntry(entryName).Open())
+                                        {
+                                            webpStream.WriteTo(entryStream);
+                                        }
                                     }
 
                                     Console.WriteLine($"WebPに変換してZIPに追加: {Path.GetFileName(imagePath)} -> {entryName}");
@@ -624,16 +631,16 @@ namespace EagleZip
                                 {
                                     // Reached only when the System.Drawing fallback inside
                                     // ConvertImageToWebp throws as well. The original is then
-                                    // stored under its own name and extension.
+                                    // stored under its own name and extension, numbered if taken.
                                     Console.WriteLine($"WebP変換エラー({Path.GetFileName(imagePath)}): {convertEx.Message}");
                                     // 変換失敗時は元のファイルをそのまま追加
-                                    archive.CreateEntryFromFile(imagePath, Path.GetFileName(imagePath));
+                                    archive.CreateEntryFromFile(imagePath, UniqueEntryName(entryNames, Path.GetFileName(imagePath)));
                                 }
                             }
                             else
                             {
                                 // 通常の画像ファイルの追加
-                                archive.CreateEntryFromFile(imagePath, entryName);
+                                archive.CreateEntryFromFile(imagePath, UniqueEntryName(entryNames, entryName));
                             }
                         }
                         else
@@ -659,6 +666,20 @@ namespace EagleZip
                 Console.WriteLine(errorMessage);
                 MessageBox.Show(errorMessage);
             }
+        }
+
+        /// <summary>
+        /// Returns name, or "name (2).ext", "name (3).ext" and so on when an earlier entry has it,
+        /// and records the result, so that extracting the flat archive overwrites no image.
+        /// </summary>
+        static string UniqueEntryName(HashSet<string> entryNames, string name)
+        {
+            string uniqueName = name;
+            for (int n = 2; !entryNames.Add(uniqueName); n++)
+            {
+                uniqueName = $"{Path.GetFileNameWithoutExtension(name)} ({n}){Path.GetExtension(name)}";
+            }
+            return uniqueName;
         }
          static void CheckZipFileSize( string zipFilePath)
         {

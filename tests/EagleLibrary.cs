@@ -10,7 +10,8 @@ namespace EagleZip.Tests
     /// <summary>
     /// An Eagle library in a temporary folder, served by the stand-in from stubs/:
     /// Fav (red.jpg, blue.png, green.webp and gone.jpg, whose file is missing) with Nested (blue.png)
-    /// inside it, Empty, and Big (an 11 MB file that does not compress).
+    /// inside it, Empty, Big (an 11 MB file that does not compress) and Twins (red.jpg of Fav, another
+    /// red.jpg and red.png).
     /// </summary>
     public sealed class EagleLibrary : IDisposable
     {
@@ -23,14 +24,17 @@ namespace EagleZip.Tests
             Directory.CreateDirectory(Root);
             File.WriteAllText(Path.Combine(Root, "metadata.json"),
                 "{\"folders\":[{\"id\":\"F1\",\"name\":\"Fav\",\"children\":[{\"id\":\"F2\",\"name\":\"Nested\",\"children\":[]}]}," +
-                "{\"id\":\"F3\",\"name\":\"Empty\",\"children\":[]},{\"id\":\"F4\",\"name\":\"Big\",\"children\":[]}]}");
-            Add("I1", "red", "jpg", "\"F1\"", Picture(MagickFormat.Jpeg));
+                "{\"id\":\"F3\",\"name\":\"Empty\",\"children\":[]},{\"id\":\"F4\",\"name\":\"Big\",\"children\":[]}," +
+                "{\"id\":\"F5\",\"name\":\"Twins\",\"children\":[]}]}");
+            Add("I1", "red", "jpg", "\"F1\",\"F5\"", Picture(MagickFormat.Jpeg));
             Add("I2", "blue", "png", "\"F1\",\"F2\"", Picture(MagickFormat.Png));
             Add("I3", "green", "webp", "\"F1\"", Picture(MagickFormat.WebP));
             Add("I4", "gone", "jpg", "\"F1\"", null);
             var noise = new byte[11 * 1024 * 1024];
             new Random(1).NextBytes(noise);
             Add("I5", "noise", "jpg", "\"F4\"", noise);
+            Add("I6", "red", "jpg", "\"F5\"", Picture(MagickFormat.Jpeg));
+            Add("I7", "red", "png", "\"F5\"", Picture(MagickFormat.Png));
 
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EagleStub.exe");
             standIn = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{Root}\"") { UseShellExecute = false });

@@ -68,16 +68,30 @@ namespace EagleZip.Tests
             }
         }
 
+        [Theory]
+        [InlineData(false, "red (2).jpg|red.jpg|red.png")]
+        [InlineData(true, "red (2).webp|red (3).webp|red.webp")]
+        public void SameFileNamesGetNumberedEntries(bool webp, string entries)
+        {
+            using (Form1 form = Ui.Open(Ui.Settings("Twins", target, "out", webp: webp)))
+            {
+                Assert.StartsWith("ZIPファイルを作成しました: ", form.CreateZip(webp ? new[] { OK, OK } : new[] { OK }).Last().Text);
+                Assert.Equal(entries.Split('|'), Entries(Zip));
+            }
+        }
+
         [Fact]
         public void ExistingZipIsReplacedOnlyAfterOK()
         {
-            using (Form1 form = Ui.Open(Ui.Settings("Nested", target, "out")))
+            using (Form1 form = Ui.Open(Ui.Settings("Nested", target, "out", png: true)))
             {
                 Directory.CreateDirectory(target);
                 File.WriteAllText(Zip, "old");
                 Assert.Contains("上書きしますか?", Assert.Single(form.CreateZip(Cancel)).Text);
                 Assert.Equal("old", File.ReadAllText(Zip));
-                Assert.Equal(2, form.CreateZip(OK, OK).Count);
+                Assert.Contains("PNG画像", form.CreateZip(OK, Cancel)[1].Text);
+                Assert.Equal("old", File.ReadAllText(Zip));
+                Assert.Equal(3, form.CreateZip(OK, OK, OK).Count);
                 Assert.Equal(new[] { "blue.png" }, Entries(Zip));
             }
         }
