@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Net.Http;
-using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Windows.Forms;
 
 namespace EagleZip
