@@ -25,7 +25,7 @@ namespace EagleZip
         /// <summary>
         /// A single shared client is reused for every API call instead of creating one per request.
         /// </summary>
-        private static readonly System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+        private static readonly HttpClient httpClient = new HttpClient();
         /// <summary>
         /// Set only by CreateZipFile after an archive is written. It holds the number of paths
         /// handed in, which includes any file skipped as missing.
@@ -200,7 +200,7 @@ namespace EagleZip
                 // made.
                 SaveSettings();
 
-                string outputZip = System.IO.Path.Combine(zipTarget, zipName + ".zip");
+                string outputZip = Path.Combine(zipTarget, zipName + ".zip");
 
                 // ファイルが存在する場合の確認ダイアログ
                 if (File.Exists(outputZip))
@@ -449,7 +449,7 @@ namespace EagleZip
                             if (!string.IsNullOrEmpty(itemId) && !string.IsNullOrEmpty(itemName) && !string.IsNullOrEmpty(itemExt))
                             {
                                 // Eagleの実際の構造: {Library}/images/{ID}.info/{name}.{ext}
-                                string imagePath = System.IO.Path.Combine(libraryPath, "images", $"{itemId}.info", $"{itemName}.{itemExt}");
+                                string imagePath = Path.Combine(libraryPath, "images", $"{itemId}.info", $"{itemName}.{itemExt}");
 
                                 if (File.Exists(imagePath))
                                 {
@@ -461,7 +461,7 @@ namespace EagleZip
                                     Console.WriteLine($"ファイルが見つかりません: {imagePath}");
 
                                     // デバッグ用: .infoフォルダの中身を表示
-                                    string infoFolderPath = System.IO.Path.Combine(libraryPath, "images", $"{itemId}.info");
+                                    string infoFolderPath = Path.Combine(libraryPath, "images", $"{itemId}.info");
                                     if (Directory.Exists(infoFolderPath))
                                     {
                                         Console.WriteLine($"  .infoフォルダ内のファイル:");
@@ -586,7 +586,7 @@ namespace EagleZip
             try
             {
                 // ZIPファイルの出力ディレクトリを作成
-                string outputDir = System.IO.Path.GetDirectoryName(outputZipPath);
+                string outputDir = Path.GetDirectoryName(outputZipPath);
                 if (!Directory.Exists(outputDir))
                 {
                     Directory.CreateDirectory(outputDir);
@@ -602,7 +602,7 @@ namespace EagleZip
                     {
                         if (File.Exists(imagePath))
                         {
-                            string entryName = System.IO.Path.GetFileName(imagePath);
+                            string entryName = Path.GetFileName(imagePath);
 
                             // WebPに変換する場合
                             if (convertToWebp && !imagePath.EndsWith(".webp", StringComparison.OrdinalIgnoreCase))
@@ -610,7 +610,7 @@ namespace EagleZip
                                 try
                                 {
                                     // 新しい拡張子での名前を作成
-                                    entryName = UniqueEntryName(entryNames, System.IO.Path.ChangeExtension(entryName, ".webp"));
+                                    entryName = UniqueEntryName(entryNames, Path.ChangeExtension(entryName, ".webp"));
 
                                     // Converted into memory first, so a failed conversion leaves
                                     // no empty or partial entry. The entry stream is disposed
@@ -685,7 +685,7 @@ namespace EagleZip
         {
             try
             {
-                if (System.IO.File.Exists(zipFilePath))
+                if (File.Exists(zipFilePath))
                 {
                     FileInfo zipFile = new FileInfo(zipFilePath);
                     long sizeInBytes = zipFile.Length;
@@ -751,7 +751,7 @@ namespace EagleZip
                     {
                         Console.WriteLine("警告: WebPエンコーダーが見つかりません。PNG形式で保存します。");
                         Console.WriteLine("これがファイルサイズ増加の原因です。");
-                        originalImage.Save(outputStream, System.Drawing.Imaging.ImageFormat.Png);
+                        originalImage.Save(outputStream, ImageFormat.Png);
                     }
                 }
             }
