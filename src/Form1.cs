@@ -332,9 +332,9 @@ namespace EagleZip
                 // length.
                 Console.WriteLine($"フォルダ一覧JSON(最初の1000文字): {jsonResponse.Substring(0, Math.Min(1000, jsonResponse.Length))}...");
 
-                using (JsonDocument requestresult = JsonDocument.Parse(jsonResponse))
+                using (JsonDocument jsonDocument = JsonDocument.Parse(jsonResponse))
                 {
-                    JsonElement root = requestresult.RootElement;
+                    JsonElement root = jsonDocument.RootElement;
                 
                     if (root.TryGetProperty("data", out JsonElement foldersData))
                     {
@@ -424,9 +424,9 @@ namespace EagleZip
                 Console.WriteLine($"APIレスポンス(最初の500文字): {jsonResponse.Substring(0, Math.Min(500, jsonResponse.Length))}...");
 
 
-                using (JsonDocument requestresult = JsonDocument.Parse(jsonResponse))
+                using (JsonDocument jsonDocument = JsonDocument.Parse(jsonResponse))
                 {
-                    JsonElement root = requestresult.RootElement;
+                    JsonElement root = jsonDocument.RootElement;
 
                     if (root.TryGetProperty("data", out JsonElement itemsData))
                     {
@@ -517,9 +517,9 @@ namespace EagleZip
                 string jsonResponse = await response.Content.ReadAsStringAsync();
                 Console.WriteLine($"ライブラリ情報JSON(最初の500文字): {jsonResponse.Substring(0, Math.Min(500, jsonResponse.Length))}...");
 
-                using (JsonDocument requestresult = JsonDocument.Parse(jsonResponse))
+                using (JsonDocument jsonDocument = JsonDocument.Parse(jsonResponse))
                 {
-                    JsonElement root = requestresult.RootElement;
+                    JsonElement root = jsonDocument.RootElement;
 
                     // Two response shapes are accepted: data.library.path is checked first, then
                     // data.path.
@@ -780,11 +780,11 @@ namespace EagleZip
             // unchecked.
             if (isInitializing) return;
 
-            string[] txt = txtZipName.Text.Split('_');
-            if (txt.Length >= 1)
+            string[] parts = txtZipName.Text.Split('_');
+            if (parts.Length >= 1)
             {
-                txt[0] = selected;
-                txtZipName.Text = String.Join("_", txt);
+                parts[0] = selected;
+                txtZipName.Text = String.Join("_", parts);
             }
             else
             {
@@ -807,15 +807,15 @@ namespace EagleZip
         {
             if (isInitializing) return;
 
-            string[] txt = txtZipName.Text.Split('_');
-            if (txt.Length >= 2)
+            string[] parts = txtZipName.Text.Split('_');
+            if (parts.Length >= 2)
             {
-                txt[1] = selected;
-                txtZipName.Text = String.Join("_", txt);
+                parts[1] = selected;
+                txtZipName.Text = String.Join("_", parts);
             }
-            else if (txt.Length == 1)
+            else if (parts.Length == 1)
             {
-                txtZipName.Text = txt[0] + "_" + selected;
+                txtZipName.Text = parts[0] + "_" + selected;
             }
             else
             {
