@@ -742,7 +742,7 @@ namespace EagleZip
                     if (encoder != null)
                     {
                         var encoderParameters = new EncoderParameters(1);
-                        encoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)webpQuality);
+                        encoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, webpQuality);
 
                         originalImage.Save(outputStream, encoder, encoderParameters);
                         Console.WriteLine($"WebP変換品質: {webpQuality} (System.Drawing使用)");
