@@ -610,15 +610,16 @@ namespace EagleZip
                                 try
                                 {
                                     // 新しい拡張子での名前を作成
-                                    entryName = UniqueEntryName(entryNames, Path.ChangeExtension(entryName, ".webp"));
+                                    entryName = Path.ChangeExtension(entryName, ".webp");
 
                                     // Converted into memory first, so a failed conversion leaves
-                                    // no empty or partial entry. The entry stream is disposed
-                                    // before the next CreateEntry, since in Create mode only one
-                                    // entry may be open for writing at a time.
+                                    // no empty or partial entry and takes no name. The entry
+                                    // stream is disposed before the next CreateEntry, since in
+                                    // Create mode only one entry may be open for writing at a time.
                                     using (MemoryStream webpStream = new MemoryStream())
                                     {
                                         ConvertImageToWebp(imagePath, webpStream);
+                                        entryName = UniqueEntryName(entryNames, entryName);
                                         using (Stream entryStream = archive.CreateEntry(entryName).Open())
                                         {
                                             webpStream.WriteTo(entryStream);
